@@ -275,6 +275,7 @@ public class GUIManager : MonoBehaviour
 
 	public void Share()
 	{
+		StartCoroutine(ShareMedia());
 	}
 	IEnumerator ShareMedia()
 	{
@@ -289,6 +290,7 @@ public class GUIManager : MonoBehaviour
 		tex.Apply();
 		
 		File.WriteAllBytes(Application.persistentDataPath + "/" + FILE_NAME, tex.EncodeToPNG());
+		ShareScreenshotWithText(APPSTORE_LINK, Application.persistentDataPath + "/" + FILE_NAME);
 		yield return null;
 	}
 	public void ShareScreenshotWithText(string text, string screenShotPath)

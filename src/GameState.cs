@@ -1,0 +1,1 @@
+public enum GameState { Start, GamePlay, Continue, GameOver, Shop, Tutorial }

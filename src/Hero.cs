@@ -1,0 +1,6 @@
+public class Hero
+{
+	public int id;
+	public string itemID;
+	public string name;
+}

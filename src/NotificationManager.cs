@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class NotificationManager
+{
+	public static void SheduleNotification(float seconds)
+	{
+		new AndroidJavaClass("com.example.herogame.Notifications").CallStatic("schedule", seconds, "Your free gift is ready!");
+	}
+}

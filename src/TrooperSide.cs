@@ -1,0 +1,1 @@
+public enum TrooperSide { Left = -1, Right = 1 }
