@@ -60,12 +60,13 @@ public class HeroManager : MonoBehaviour
     {
         QuotePanel.instance.Hide();
 
-        // The first play only enables attacking. Later plays also reset facing, drop, death and
-        // queued attack, then go idle.
+        // The first play enables attacking and clears a drop left by the tutorial. Later plays also
+        // reset facing, death and queued attack, then go idle.
         play++;
         if (play == 1)
         {
             canAttack = true;
+            dropped = false;
             return;
         }
 
@@ -133,7 +134,7 @@ public class HeroManager : MonoBehaviour
 
 	public void AttackTutorial()
 	{
-		if (GameManager.instance.GameState != GameState.Tutorial)
+		if (GameManager.instance.GameState == GameState.Tutorial)
 		{
 			Flip();	     
 			SfxManager.Instance.PlayAttackClip();

@@ -90,7 +90,8 @@ public class GameTests
 		var state = Run("Play", "wait 2");
 		Assert.Contains("state=Tutorial points=0 best=0 coins=0 launches=1 panels=play ", state);
 		Assert.EndsWith("troopers=", state);
-		Assert.DoesNotMatch("troopers=$", Run("Play"));
+		Assert.Contains("hero=dropped", Run("HeroManager.AttackTutorial"));
+		Assert.Matches("hero=alive.*troopers=.", Run("Play"));
 		Assert.Contains("sound: startClip\nmusic on", Out);
 	}
 
