@@ -45,7 +45,7 @@ public class EconomyStart : MonoBehaviour
 	IEnumerator Notif(float seconds)
 	{
 		yield return new WaitForSeconds(3f); 
-		NotificationManager.SheduleNotification(seconds);
+		NotificationManager.ScheduleNotification(seconds);
 	}
 	
 	public int LaunchesCount()
