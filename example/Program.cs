@@ -86,7 +86,7 @@ public static class Program
 		Add<EconomyStart>("EconomyStart", null);
 		Add<GameManager>("GameManager", null);
 		var list = Add<Heros>("HerosList", null).gameObject;
-		foreach (var item in Economy.ITEMs)
+		foreach (var item in Economy.Items)
 		{
 			var hero = Add<HeroObject>(item.name, list);
 			hero.HeroID = item.id;

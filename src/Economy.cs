@@ -9,7 +9,7 @@ public static class Economy
 	public const int GIFT_COINS = 25;
 	public const float GIFT_INTERVAL = 6 * 60 * 60;
 
-	public static List<Hero> ITEMs = new List<Hero>
+	public static List<Hero> Items = new List<Hero>
 	{
 		new Hero { id = 0, itemID = "vader", name = "Vader" },
 		new Hero { id = 1, itemID = "samurai", name = "Samurai" },

@@ -49,7 +49,7 @@ public class HeroManager : MonoBehaviour
         if (GameManager.instance.GameState == GameState.Start)
         {
             int id = GetComponent<HeroObject>().HeroID;
-            Hero hero = Economy.ITEMs.Where(h => h.id == id).First();
+            Hero hero = Economy.Items.Where(h => h.id == id).First();
             string text = QuotesManager.RandomQuoteByHero(hero);
             QuotePanel.instance.ShowQuote(text);
             SfxManager.Instance.PlayBlaBlaClip();

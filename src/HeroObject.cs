@@ -19,11 +19,11 @@ public class HeroObject : MonoBehaviour
 
 	void SetUp()
 	{
-        // First() throws if Economy.ITEMs has no entry for HeroID. Unbought heroes show a random
+        // First() throws if Economy.Items has no entry for HeroID. Unbought heroes show a random
         // unlock price and near-black sprites, except those named "Shadow".
-        ItemID = Economy.ITEMs.Where(h => h.id == HeroID).First().itemID;
+        ItemID = Economy.Items.Where(h => h.id == HeroID).First().itemID;
         bought = Economy.GetItemBalance(ItemID) > 0;
-        text = bought ? Economy.ITEMs.Where(h => h.id == HeroID).First().name : "<sprite=0>" + Economy.GetRandomUnlockPrice();
+        text = bought ? Economy.Items.Where(h => h.id == HeroID).First().name : "<sprite=0>" + Economy.GetRandomUnlockPrice();
         foreach (SpriteRenderer sprite in GetComponentsInChildren<SpriteRenderer>())
         {
             if (sprite.name != "Shadow")
